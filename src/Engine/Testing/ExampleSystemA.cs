@@ -1,0 +1,10 @@
+namespace Braravex.Engine.Testing
+{
+    public class ExampleSystemA : ExampleSystem
+    {
+        public ExampleSystemA(string value)
+            : base(value)
+        {
+        }
+    }
+}

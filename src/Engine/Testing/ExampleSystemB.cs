@@ -1,0 +1,10 @@
+namespace Braravex.Engine.Testing
+{
+    public class ExampleSystemB : ExampleSystem
+    {
+        public ExampleSystemB(string value)
+            : base(value)
+        {
+        }
+    }
+}
