@@ -1,4 +1,5 @@
 using System;
+using Braravex.Engine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

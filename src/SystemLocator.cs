@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Braravex.Engine;
 using Braravex.Engine.RuntimeContext;
 using UnityEngine;
 

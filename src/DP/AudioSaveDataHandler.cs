@@ -4,6 +4,7 @@ using System.IO;
 
 using UnityEngine;
 using CielaSpike;
+using Braravex.Engine;
 
 namespace Braravex.DP {
 	

@@ -2,7 +2,6 @@ using System;
 using Braravex.Engine.Map;
 using Braravex.Engine;
 using UnityEngine;
-using Braravex.Engine.Audio;
 using Braravex.Engine.Input;
 using Braravex.Unity.Engine.Audio;
 using Braravex.DP.AudioQuestSystem;

@@ -1,6 +1,7 @@
 using LorriDex.Engine;
 using Braravex.DP.AudioQuestSystem;
 using Braravex.Engine;
+using Braravex.Extensions;
 using Braravex.Unity.Engine.Audio;
 using Braravex.Unity.Engine.UI.ViewSystem;
 using Braravex.Utility.EventSystems;

@@ -1,5 +1,3 @@
-using Braravex.Engine.AudioQuestSystem;
-using Braravex.Engine.Localization;
 using Braravex.Unity.Engine.Animation;
 using Braravex.Unity.Engine.Localization;
 using Braravex.Unity.Engine.UI.ViewSystem;
@@ -10,7 +8,6 @@ using Stateless;
 using Braravex.Engine.UI;
 using LorriDex.Engine;
 using Braravex.Engine;
-using Braravex.Engine.Dialog.Dialogs;
 using Braravex.Engine.Input;
 using System;
 

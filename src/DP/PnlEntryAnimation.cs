@@ -1,6 +1,4 @@
-using Braravex.Engine.AudioQuestSystem;
 using Braravex.Engine.UI;
-using Braravex.Engine.UI.ViewSystem;
 using Braravex.Unity.Engine.Animation;
 using Braravex.Unity.Engine.Audio;
 using Braravex.Unity.Engine.Localization;
@@ -11,7 +9,6 @@ using UnityEngine.UI;
 using LorriDex.Engine;
 using System;
 using Braravex.Engine.StateMachine;
-using Braravex.Engine.Localization;
 using Braravex.Extensions;
 
 namespace Braravex.DP

@@ -1,7 +1,6 @@
 namespace Braravex.DP {
   using System;
   using Braravex;
-  using Braravex.Algorithms.Locale;
   using Braravex.Engine;
   using Braravex.Engine.StateMachine;
   using Braravex.Extensions;

@@ -1,4 +1,5 @@
 using System;
+using Braravex.Engine;
 using Newtonsoft.Json;
 using UnityEngine;
 
