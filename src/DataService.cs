@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 using System.IO;
 
