@@ -11,7 +11,6 @@ using Braravex.Unity.Engine.Localization;
 using Braravex.Unity.Engine.UI.ViewSystem;
 using Braravex.Utility.EventSystems;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using VersionNumberHandler = Braravex.Unity.Engine.VersionNumberHandler;
 
 /// <summary>
@@ -117,6 +116,7 @@ public class GameController
     {
         CustomTime.Update();
         uiController.Update();
+        inputActionHandler.Update();
     }
 
     /// <summary>

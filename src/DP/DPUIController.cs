@@ -205,7 +205,7 @@ namespace Braravex.DP
 			stateMachine.Configure ( agb ).Permit ( onProceed, audioQuestList );
 			// The quest list branches two ways: a located quest goes to the compass first, and a
 			// global quest goes straight to playback.
-			stateMachine.Configure ( audioQuestList ).Permit ( onAudioQuestSelected, compass ).Permit ( onGlobalAudioQuestSelected, audioPlayback ).Permit ( onShowImprint, imprint );
+			stateMachine.Configure ( audioQuestList ).Permit ( onAudioQuestSelected, compass ).Permit ( onGlobalAudioQuestSelected, audioPlayback ).Permit ( onShowImprint, imprint ).Permit ( onGenericBack, endGameDialogue );
 			stateMachine.Configure ( compass ).Permit ( onAudioQuestPlaybackStarted, audioPlayback ).Permit ( onShowImprint, imprint );
 			// Playback loops through audioQuestChoice until the quest completes. Imprint can be
 			// reached from here and from most screens.

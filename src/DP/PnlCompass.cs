@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Braravex.DP.AudioQuestSystem;
-using Braravex.DP.UI;
 using Braravex.Engine;
-using Braravex.Engine.Dialog;
-using Braravex.Engine.Dialog.Dialogs;
 using Braravex.Engine.Input;
 using Braravex.Engine.Map;
 using Braravex.Engine.UI;
@@ -47,7 +44,7 @@ namespace Braravex.DP
             base.Init(uiController, alwaysVisible);
 
             // Ticker
-            distanceIndicatorFlashTicker = new AutoTicker(300.0);
+            distanceIndicatorFlashTicker = new AutoTicker(300.0, false);
             // The ticker flips the distance indicator on and off; it only runs while the target is
             // closer than 0.1.
             distanceIndicatorFlashTicker.OnTick += HandleOnDistanceIndicatorFlashTick;
@@ -75,14 +72,6 @@ namespace Braravex.DP
             compassDisplaySystem.OnTargetBearingUpdated  += HandleOnTargetBearingUpdated;
             compassDisplaySystem.OnTargetDistanceUpdated += HandleOnTargetDistanceUpdated;
 
-            // Init state
-            HandleOnTargetBearingUpdated(compassDisplaySystem.Bearing);
-            // distanceSprites is not built yet at this point, so this first call hits the null
-            // guard and sets no sprite; the indicator keeps whatever sprite it had until the next
-            // distance update.
-            HandleOnTargetDistanceUpdated(compassDisplaySystem.TargetDistance);
-            HandleOnIsInTargetAreaUpdated(compassDisplaySystem.IsInTargetArea);
-
             // Distance Sprites
             distanceSprites = new SortedDictionary<float, Sprite>
             {
@@ -90,6 +79,11 @@ namespace Braravex.DP
                 { 0.5f                , ResourceManager.Self.Get<Sprite>("Images/Sprites/UI/Compass/T_UI_compass_N_2") },
                 { float.MaxValue      , ResourceManager.Self.Get<Sprite>("Images/Sprites/UI/Compass/T_UI_compass_N_3") }
             };
+
+            // Init state
+            HandleOnTargetBearingUpdated(compassDisplaySystem.Bearing);
+            HandleOnTargetDistanceUpdated(compassDisplaySystem.TargetDistance);
+            HandleOnIsInTargetAreaUpdated(compassDisplaySystem.IsInTargetArea);
 
             // These locals are captured by the debug and map lambdas below and stay alive as long
             // as those closures do.

@@ -168,7 +168,7 @@ namespace Braravex.DP {
       // Animators
       // -------------------------
       this.txtLoadingConsoleAnimator = new PolderUITextAnimator(this.txtLoadingConsole);
-      this.scanConsoleAnimator = new PolderUITextConsoleAnimator(this.txtScanConsole);
+      this.scanConsoleAnimator = new PolderUITextConsoleAnimator(this.txtScanConsole, 3);
       // -------------
       this.dotAnimationStates = new IndexedList<float>(new float[] { 0.33f, 0.66f, 1f }, 0);
       this.loadingBeep = new SoundClip(SoundResourceLibrary.LOADING_BEEP);

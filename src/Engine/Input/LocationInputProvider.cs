@@ -123,10 +123,10 @@ namespace Braravex.Engine.Input
             // comes back.
             isEnabledByUserFlag = UnityEngine.Input.location.isEnabledByUser;
 
-            var ticker = new AutoTicker(IS_LOCATED_CHECK_TICKRATE);
+            var ticker = new AutoTicker(IS_LOCATED_CHECK_TICKRATE, false);
             ticker.OnTick += (t) => UpdateIsLocated();
 
-            var ticker2 = new AutoTicker(IS_ENABLED_BY_USER_CHECK_TICKRATE);
+            var ticker2 = new AutoTicker(IS_ENABLED_BY_USER_CHECK_TICKRATE, false);
             ticker2.OnTick += (t) => UpdateIsEnabledByUser();
 
             if (startActive)
@@ -148,7 +148,7 @@ namespace Braravex.Engine.Input
 
         public virtual void Initialize()
         {
-            locationUpdateCheckTicker = new Ticker(LOCATION_UPDATE_CHECK_TICKRATE);
+            locationUpdateCheckTicker = new Ticker(LOCATION_UPDATE_CHECK_TICKRATE, false);
             locationUpdateCheckTicker.OnTick += HandleOnLocationUpdateCheckTick;
         }
 
