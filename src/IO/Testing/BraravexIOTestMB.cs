@@ -56,7 +56,7 @@ namespace Braravex.IO.Testing
             ioSystem.SaveJSON<IOTestData>(fileInfo, data, saveHandler);
 
             var persistentData = ioSystem.LoadJSON<IOTestData>(fileInfo, loadHandler);
-            Debug.Log("From File: " + data.ToString());
+            Debug.Log("From File: " + persistentData.ToString());
 
             ioSystem.Delete(fileInfo, saveHandler);
         }
