@@ -48,7 +48,12 @@ namespace GameServer
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
                 catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    // A request cut off by Stop or by its client must not end the process.
+                    try { Answer(context); }
+                    catch (Exception) { }
+                });
             }
         }
 
