@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using GameServer;
 using Newtonsoft.Json.Linq;
+using EngineTests;
 using UnityEngine;
 
 namespace AppTests
@@ -36,19 +37,12 @@ namespace AppTests
 			Host.Editor = editor;
 			Host.Language = language;
 			Host.LocationEnabledByUser = locationAllowed;
-			Host.DataPath = DataPath = dataPath ?? NewFolder();
+			Host.DataPath = DataPath = dataPath ?? Rig.TempDir();
 			Host.LoadScene(Path.Combine(AppContext.BaseDirectory, "Scenes", "Main.scene"));
 		}
 
 		/// <summary>Everything printed since launch (Debug.Log, audio, OpenURL).</summary>
 		public string Log { get { lock (logWriter) return log.ToString(); } }
-
-		public static string NewFolder()
-		{
-			var dir = Path.Combine(Path.GetTempPath(), "dp-app-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			return dir;
-		}
 
 		/// <summary>What Host.Screen() shows of the first active object so named: its line and its children's ("" if none).</summary>
 		public static string Shown(string name)
@@ -70,7 +64,7 @@ namespace AppTests
 		/// <summary>A copy of the sample data to change for one test.</summary>
 		public static string CopyOfSampleData()
 		{
-			var dir = NewFolder();
+			var dir = Rig.TempDir();
 			foreach (var file in Directory.GetFiles(SampleData, "*", SearchOption.AllDirectories))
 			{
 				var to = Path.Combine(dir, Path.GetRelativePath(SampleData, file));
