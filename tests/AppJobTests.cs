@@ -417,6 +417,8 @@ namespace AppTests
 				tracks.RequestAudioClip("tower_2", c => first = c);
 				tracks.RequestAudioClip("tower_2", c => joined = c);
 				tracks.RequestAudioClip("tower_1", c => queued = c);
+				// tower_1 waits in the queue until tower_2 has loaded.
+				Assert.DoesNotContain("data=[AudioClipData: Id=tower_1", game.Log);
 				Host.Wait(0.5f);
 				Assert.NotNull(first);
 				Assert.Same(first, joined);

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Braravex;
 using Braravex.DP;
+using Braravex.DP.AudioQuestSystem;
 using Braravex.Engine;
 using Braravex.Engine.Examples;
 using Braravex.Engine.Map;
@@ -190,9 +191,18 @@ namespace EngineTests
 			Assert.Null(Host.FindObject("PnlTestA"));
 			Assert.NotNull(Host.FindObject("PnlGlobal"));
 
-			// The example controller finds its panel under the same UIRoot and keeps it hidden.
-			log = Rig.Log(() => new ExampleUIController());
+			// The example controller finds its panel under the same UIRoot and starts in A, without it.
+			ExampleUIController example = null;
+			log = Rig.Log(() =>
+			{
+				example = new ExampleUIController();
+				Assert.Null(Host.FindObject("PnlExample"));
+				example.FireUITrigger(example.ExampleTriggerAB);
+				Assert.NotNull(Host.FindObject("PnlExample"));
+				example.GoBack();
+			});
 			Assert.DoesNotContain("Error", log);
+			Assert.DoesNotContain("OnUnhandledTrigger", log);
 			Assert.Null(Host.FindObject("PnlExample"));
 		}
 
@@ -236,6 +246,16 @@ namespace EngineTests
 			Assert.True(arrived);
 			Assert.Equal(Vector2.one, moved.anchorMin);
 
+			var walker = new GameObject("Walker").transform;
+			var walk = new TransformMovementAnimator();
+			walk.Play(walker, Vector3.zero, new Vector3(10, 0, 0), 0f, 0.5f, null);
+			for (int i = 0; i < 40; i++)
+			{
+				Host.Frame();
+				walk.Update();
+			}
+			Assert.Equal(10f, walker.position.x);
+
 			int taps = 0;
 			var listener = new GameObject("Listener").AddComponent<UIEventListener>();
 			listener.SetOnTap(e => taps++);
@@ -275,6 +295,7 @@ namespace EngineTests
 
 			VersionNumberHandler.Init(true, 1f);
 			Assert.Equal(VersionNumberHandler.VersionNumber, Host.FindObject("VersionNumber/TxtVersionNumber").GetComponent<Text>().text);
+			Assert.NotNull(Host.FindObject("VersionNumber/TxtVersionNumber").GetComponent<Text>().font);
 			Host.Wait(1.1f);
 			Assert.Null(Host.FindObject("VersionNumber"));
 		}
@@ -301,6 +322,21 @@ namespace EngineTests
 			Assert.True(window.IsActive);
 			Assert.True(window.WasActiveBefore(TimeSpan.FromSeconds(30)));
 			Assert.False(window.WillBeActiveIn(TimeSpan.FromMinutes(2)));
+
+			// An event's epoch window holds in any time zone.
+			var zone = Environment.GetEnvironmentVariable("TZ");
+			try
+			{
+				Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+				TimeZoneInfo.ClearCachedData();
+				var now = EpochTime.CurrentMilliseconds;
+				Assert.True(new DPEvent(now - 1200000, now + 1200000, center, null).timeFrameHandler.IsActive);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+			}
 
 			int[] got = null;
 			var collector = new EventResponseCollector<int>(2);

@@ -158,14 +158,15 @@ namespace Braravex.DP
 		/// <summary>
 		/// To be called when an audioClip is enqueued and the loading queue needs to be processed.
 		/// Checks if there is an audioClip to load.
-		/// Dequeues the entry, creates a proper data object and calls load on it.
+		/// Takes the entry at the head, creates a proper data object and calls load on it; the entry
+		/// stays queued until its load has finished.
 		/// Registers its response handler.
 		/// </summary>
 		private void TryLoadNextFromQueue()
 		{
 			if (loadQueue.Count == 0) return;
 			
-			var trackId = loadQueue.Dequeue();
+			var trackId = loadQueue.Peek();
 			var audioClipData = new AudioClipData(trackId);
 			
 			audioClipIOSystem.GetAudioClipAsync(audioClipData,
@@ -187,6 +188,7 @@ namespace Braravex.DP
 
 			// Add throws if the id is already stored.
 			audioClips.Add(trackId, clip);
+			loadQueue.Dequeue();
 
 			if (loadQueue.Count > 0)
 			{

@@ -19,8 +19,8 @@ namespace Braravex.DP.AudioQuestSystem
 		/// </summary>
 		public DPEvent(long time_start, long time_end, GeoPoint geoPoint, IList<AudioQuest> audio_quests)
 		{
-			DateTime availableFromDateTime = EpochTime.DateTimeFromMilliseconds(time_start);
-			DateTime availableUntilDateTime = EpochTime.DateTimeFromMilliseconds(time_end);
+			DateTime availableFromDateTime = EpochTime.DateTimeFromMilliseconds(time_start).ToLocalTime();
+			DateTime availableUntilDateTime = EpochTime.DateTimeFromMilliseconds(time_end).ToLocalTime();
 
 			timeFrameHandler = new TimeFrameHandler(availableFromDateTime, availableUntilDateTime);
 

@@ -55,17 +55,17 @@ namespace Braravex.Unity.Engine.Animation
         private void UpdateAnimation()
         {
             float t = Mathf.Clamp01((LorriDex.Engine.CustomTime.Time - animationStartTime) / animationDuration);
+            Vector3 newPosition = Vector3.Lerp(startPosition, targetPosition, t);
+            // localSpace chooses whether the interpolated points are applied as local or world
+            // coordinates.
+            if (localSpace) {
+                transform.localPosition = newPosition;
+            } else {
+                transform.position = newPosition;
+            }
+
             if (t == 1) {
                 OnAnimationComplete();
-            } else {
-                Vector3 newPosition = Vector3.Lerp(startPosition, targetPosition, t);
-                // localSpace chooses whether the interpolated points are applied as local or world
-                // coordinates.
-                if (localSpace) {
-                    transform.localPosition = newPosition;
-                } else {
-                    transform.position = newPosition;
-                }
             }
         }
 

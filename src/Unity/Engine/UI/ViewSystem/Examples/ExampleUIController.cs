@@ -68,11 +68,18 @@ namespace Braravex.Unity.Engine.UI.ViewSystem.Examples
         protected override void InitializeStateMachine()
         {
             base.InitializeStateMachine();
+            stateMachine.Configure(INITIALIZING).Permit(exampleTriggerBA, exampleStateA);
             stateMachine.Configure(exampleStateA).Permit(exampleTriggerAB, exampleStateB);
             // GO_BACK is permitted explicitly here, so from B it always returns to A; this route
             // skips the history-based lookup in OnUnhandledTrigger.
             stateMachine.Configure(exampleStateB).Permit(exampleTriggerBA, exampleStateA).Permit(UIController.GO_BACK, exampleStateA);
 
+        }
+
+        protected override void FireInitialTrigger()
+        {
+            base.FireInitialTrigger();
+            stateMachine.Fire(exampleTriggerBA);
         }
     }
 }
