@@ -405,7 +405,7 @@ namespace EngineTests
 			using (var db = new SQLiteConnection(bundled))
 			{
 				db.Execute("create table Person (Name text)");
-				db.Execute("insert into Person values ('Ada')");
+				db.Execute("insert into Person values (?)", "Ada");
 			}
 			try
 			{

@@ -10,15 +10,19 @@ namespace Braravex.IO
     /// </summary>
     public static class SimpleCrypto
     {
-        private static readonly byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes("Braravex.IO.SimpleCrypto"));
+        private static readonly byte[] key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("Braravex.IO.SimpleCrypto"));
 
         public static string Encrypt(string text)
         {
             using (var aes = Aes.Create())
             {
                 aes.Key = key;
-                var cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(text), aes.IV);
-                return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+                var plain = Encoding.UTF8.GetBytes(text);
+                using (var encryptor = aes.CreateEncryptor())
+                {
+                    var cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
+                    return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+                }
             }
         }
 
@@ -28,7 +32,11 @@ namespace Braravex.IO
             using (var aes = Aes.Create())
             {
                 aes.Key = key;
-                return Encoding.UTF8.GetString(aes.DecryptCbc(bytes.AsSpan(16), bytes.AsSpan(0, 16)));
+                aes.IV = bytes.Take(16).ToArray();
+                using (var decryptor = aes.CreateDecryptor())
+                {
+                    return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(bytes, 16, bytes.Length - 16));
+                }
             }
         }
     }

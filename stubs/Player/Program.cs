@@ -38,6 +38,12 @@ public static class Program
 		}
 		if (targets.Count == 0) targets.Add(Path.Combine(AppContext.BaseDirectory, "Scenes", "Main.scene"));
 		if (targets.Count == 1 && (File.Exists(targets[0]) || targets[0].EndsWith(".scene"))) Host.LoadScene(targets[0]);
+		else if (targets.Find(t => Host.FindType(t) == null) is string unknown)
+		{
+			Console.Error.WriteLine("Unknown component type: " + unknown);
+			Console.Error.WriteLine(Usage);
+			return 2;
+		}
 		else Host.CreateObjects(targets.ToArray());
 
 		var commands = new BlockingCollection<string>();

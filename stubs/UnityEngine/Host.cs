@@ -375,7 +375,7 @@ namespace UnityEngine
 		/// <summary>The compass heading in degrees.</summary>
 		public static void Heading(float degrees) { Input.compass.heading = degrees; }
 
-		/// <summary>Clicks the object: the pointer click handlers (a Button among them) of it or the nearest parent that has one.</summary>
+		/// <summary>Clicks the object (or the first active label showing that text): the pointer click handlers (a Button among them) of it or the nearest parent that has one.</summary>
 		public static bool Tap(string name) { return Pointer<IPointerClickHandler>(name, (h, e) => h.OnPointerClick(e)); }
 
 		public static bool Down(string name) { return Pointer<IPointerDownHandler>(name, (h, e) => h.OnPointerDown(e)); }
@@ -384,7 +384,7 @@ namespace UnityEngine
 
 		private static bool Pointer<T>(string name, Action<T, PointerEventData> call)
 		{
-			var go = FindObject(name);
+			var go = FindObject(name) ?? objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.GetComponent<Text>() != null && g.GetComponent<Text>().text == name);
 			if (go == null)
 			{
 				Console.WriteLine("Host: no active object " + name);
