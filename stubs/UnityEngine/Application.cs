@@ -6,13 +6,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { LinuxEditor = 16, Android = 11 }
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-	}
+	public enum SystemLanguage { English = 10, Japanese = 22 }
 
 	/// <summary>The running application; editor or device mode, paths and language come from the Host settings.</summary>
 	public static class Application
@@ -37,9 +31,7 @@ namespace UnityEngine
 	{
 		internal const float step = 1f / 30f;
 		internal static double now, unscaledNow;
-		public static float timeScale = 1f;
-
-		public static float deltaTime { get { return step * timeScale; } }
+		public static float deltaTime { get { return step; } }
 		public static float unscaledDeltaTime { get { return step; } }
 		public static float time { get { return (float)now; } }
 		public static float unscaledTime { get { return (float)unscaledNow; } }
@@ -57,13 +49,9 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 	}
 
 	public static class SleepTimeout
@@ -75,8 +63,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static int width { get { return 1080; } }
-		public static int height { get { return 1920; } }
 	}
 
 	public static class QualitySettings
@@ -93,9 +79,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft = 0, LowerLeft = 6 }
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public enum RenderMode { ScreenSpaceOverlay }
 
 	/// <summary>Renders nothing here; the first enabled camera of an active object is the main one.</summary>
 	public class Camera : Behaviour
@@ -105,14 +91,11 @@ namespace UnityEngine
 
 	public class Font : Object { }
 
-	public class Texture2D : Object { }
-
 	public class SpriteRenderer : Behaviour
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
 		public int sortingOrder;
-		public bool flipX;
 	}
 
 	public class Rigidbody : Component

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+	public enum AudioType { MPEG = 13, WAV = 20 }
 
 	/// <summary>Plays a clip in game time: it ends once the clip's length has passed, unless it loops.</summary>
 	public class AudioSource : Behaviour
@@ -12,9 +12,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float pitch = 1f;
-		public float volume = 1f;
-		public bool mute;
-		public bool playOnAwake = true;
 
 		public float time { get; set; }
 

@@ -6,8 +6,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>Listeners added at run time; Invoke calls them in the order added.</summary>
 	public abstract class UnityEventBase
 	{
@@ -22,13 +20,6 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -42,15 +33,7 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData { }
 
 	/// <summary>What the Host passes to the pointer handlers.</summary>
-	public class PointerEventData : BaseEventData
-	{
-		public enum InputButton { Left, Right, Middle }
-
-		public Vector2 position, pressPosition, delta;
-		public InputButton button;
-		public int clickCount = 1;
-		public GameObject pointerPress;
-	}
+	public class PointerEventData : BaseEventData { }
 
 	public interface IEventSystemHandler { }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }

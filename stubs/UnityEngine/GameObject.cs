@@ -1,6 +1,5 @@
 // Stand-in for Unity: GameObject, Component, Behaviour, Transform and RectTransform (the scene hierarchy).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,16 +13,8 @@ namespace UnityEngine
 		/// <summary>False for prefab templates and objects the loader has not woken yet.</summary>
 		internal bool live;
 		public int layer;
-		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, false, true) { }
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 
 		internal GameObject(string name, bool rect, bool live)
 		{
@@ -33,7 +24,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return selfActive && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy); } }
 
@@ -44,8 +34,6 @@ namespace UnityEngine
 			selfActive = value;
 			Host.ActiveChanged(this, was);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal void Attach(Component c)
 		{
@@ -59,10 +47,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-				{
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			}
 			if (type == typeof(RectTransform) || type == typeof(Transform))
 			{
@@ -92,16 +77,6 @@ namespace UnityEngine
 			return Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parentT)
-			{
-				var c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		/// <summary>This object and all below it, depth first.</summary>
 		internal IEnumerable<GameObject> Tree()
 		{
@@ -124,15 +99,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 	}
 
 	/// <summary>A component that can be enabled and disabled.</summary>
@@ -155,7 +126,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Place in the hierarchy. Positions and angles simply add up along the parents.</summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -164,12 +135,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return parentT; } set { SetParent(value); } }
-		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -194,32 +159,6 @@ namespace UnityEngine
 			if (p != null) p.children.Add(this);
 		}
 
-		public void SetAsLastSibling()
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Add(this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(0, this);
-		}
-
-		/// <summary>A child by name, or by path "a/b" below this.</summary>
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (var part in n.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-
 		public Vector3 position
 		{
 			get { return parentT == null ? localPosition : parentT.position + localPosition; }
@@ -235,8 +174,6 @@ namespace UnityEngine
 		}
 
 		public void Rotate(float x, float y, float z) { localEulerAngles = localEuler + new Vector3(x, y, z); }
-
-		public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
 
 		private static Vector3 Wrap(Vector3 v) { return new Vector3(Mathf.Repeat(v.x, 360f), Mathf.Repeat(v.y, 360f), Mathf.Repeat(v.z, 360f)); }
 
@@ -289,18 +226,6 @@ namespace UnityEngine
 				var d = value - offsetMax;
 				sizeDelta += d;
 				anchoredPosition += Vector2.Scale(d, pivot);
-			}
-		}
-
-		/// <summary>Size from the anchors within the parent (the root is a 1920x1080 screen), plus sizeDelta.</summary>
-		public Rect rect
-		{
-			get
-			{
-				var p = parentT as RectTransform;
-				var parentSize = p != null ? p.rect.size : new Vector2(1920f, 1080f);
-				var size = Vector2.Scale(parentSize, anchorMax - anchorMin) + sizeDelta;
-				return new Rect(-size.x * pivot.x, -size.y * pivot.y, size.x, size.y);
 			}
 		}
 

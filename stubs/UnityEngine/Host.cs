@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static int Sdk = 28;
 		public static bool LocationEnabledByUser = true;
 
-		public static bool Paused { get; private set; }
+		private static bool paused;
 		/// <summary>Set once Quit has sent OnApplicationQuit; no frames run after it.</summary>
 		public static bool QuitRequested { get; private set; }
 
@@ -310,7 +310,7 @@ namespace UnityEngine
 		/// <summary>One frame: time, audio, Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
 		public static void Frame()
 		{
-			if (Paused || QuitRequested) return;
+			if (paused || QuitRequested) return;
 			Time.Advance();
 			Input.location.Tick();
 			foreach (var s in behaviours.OfType<AudioSource>().ToArray()) s.Advance(Time.unscaledDeltaTime);
@@ -329,14 +329,13 @@ namespace UnityEngine
 			RunCoroutines(true);
 			ProcessDestroy();
 			Input.down.Clear();
-			Input.up.Clear();
 		}
 
 		/// <summary>Runs frames until this much game time has passed; a pending WWW is awaited (up to 10 s) before each frame.</summary>
 		public static void Wait(float seconds)
 		{
 			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
-			for (int i = 0; i < frames && !Paused && !QuitRequested; i++)
+			for (int i = 0; i < frames && !paused && !QuitRequested; i++)
 			{
 				if (WWW.AnyPending) WWW.AwaitPending(TimeSpan.FromSeconds(10));
 				Frame();
@@ -390,7 +389,7 @@ namespace UnityEngine
 				Console.WriteLine("Host: no active object " + name);
 				return false;
 			}
-			var data = new PointerEventData { pointerPress = go };
+			var data = new PointerEventData();
 			for (var t = go.transform; t != null; t = t.parent)
 			{
 				var handlers = t.gameObject.components.Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)).ToList();
@@ -467,16 +466,16 @@ namespace UnityEngine
 		/// <summary>OnApplicationFocus(false), then OnApplicationPause(true); no frames run until Resume.</summary>
 		public static void Pause()
 		{
-			if (Paused) return;
+			if (paused) return;
 			SendAll("OnApplicationFocus", false);
 			SendAll("OnApplicationPause", true);
-			Paused = true;
+			paused = true;
 		}
 
 		public static void Resume()
 		{
-			if (!Paused) return;
-			Paused = false;
+			if (!paused) return;
+			paused = false;
 			SendAll("OnApplicationPause", false);
 			SendAll("OnApplicationFocus", true);
 		}
@@ -503,7 +502,6 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			Time.now = Time.unscaledNow = 0;
 			Time.frameCount = 0;
-			Time.timeScale = 1f;
 			Input.Reset();
 			Resources.ClearCache();
 			WWW.ResetClient();
@@ -512,7 +510,7 @@ namespace UnityEngine
 			Language = SystemLanguage.English;
 			Sdk = 28;
 			LocationEnabledByUser = true;
-			Paused = QuitRequested = false;
+			paused = QuitRequested = false;
 		}
 	}
 }

@@ -4,35 +4,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift = 304
-	}
+	public enum KeyCode { Return = 13, Escape = 27, A = 97, D = 100, E = 101, Q = 113, S = 115, W = 119, X = 120, Y = 121, F1 = 282, LeftShift = 304 }
 
-	/// <summary>Keys held and pressed or released this frame; a down or up edge lasts one frame.</summary>
+	/// <summary>Keys held and pressed this frame; a down edge lasts one frame.</summary>
 	public static class Input
 	{
-		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		public static readonly LocationService location = new LocationService();
 		public static readonly Compass compass = new Compass();
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
-		internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
+		internal static void Release(KeyCode key) { held.Remove(key); }
 
 		internal static void Reset()
 		{
 			held.Clear();
 			down.Clear();
-			up.Clear();
 			location.status = LocationServiceStatus.Stopped;
 			location.fix = default(LocationInfo);
 			compass.enabled = false;
@@ -45,7 +35,7 @@ namespace UnityEngine
 	/// <summary>A position fix; timestamp is in seconds since 1970, 0 while there is none.</summary>
 	public struct LocationInfo
 	{
-		public float latitude, longitude, altitude, horizontalAccuracy, verticalAccuracy;
+		public float latitude, longitude, horizontalAccuracy;
 		public double timestamp;
 	}
 
@@ -84,7 +74,7 @@ namespace UnityEngine
 		{
 			fix = new LocationInfo
 			{
-				latitude = (float)latitude, longitude = (float)longitude, horizontalAccuracy = 5f, verticalAccuracy = 5f,
+				latitude = (float)latitude, longitude = (float)longitude, horizontalAccuracy = 5f,
 				timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0
 			};
 		}

@@ -1,7 +1,6 @@
 // Stand-in for Unity: MonoBehaviour, coroutines and what they can wait on, and the attributes the code uses.
 using System;
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,20 +9,6 @@ namespace UnityEngine
 	{
 		/// <summary>Runs the routine up to its first yield now; it ends when its object is deactivated or destroyed.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) Host.EndCoroutine(routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in Host.coroutines.Where(c => c.owner == this && c.routine == routine).ToList()) Host.EndCoroutine(c);
-		}
-
-		public void StopAllCoroutines() { Host.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Something a coroutine can yield.</summary>
@@ -65,7 +50,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -77,21 +61,13 @@ namespace UnityEngine
 		public RangeAttribute(float min, float max) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header) { }
-	}
-
-	/// <summary>AddComponent adds the named components first when they are missing.</summary>
+	/// <summary>AddComponent adds the named component first when it is missing.</summary>
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		internal Type m_Type0;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
-
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
 		public override int GetHashCode() { return GetInstanceID(); }
@@ -39,22 +37,12 @@ namespace UnityEngine
 			if (!(obj is null)) Host.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) { if (!(obj is null)) Host.DestroyNow(obj); }
-
 		/// <summary>Scenes are never unloaded here, so nothing to do.</summary>
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null, false); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-
-		public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+		private static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
 			if (original is GameObject go) return Cloner.Clone(go, parent, worldPositionStays);
 			if (original is Component c)
@@ -72,8 +60,6 @@ namespace UnityEngine
 		{
 			return Host.objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 		}
-
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 	}
 
 	/// <summary>Deep copy of a hierarchy, as Instantiate does: references inside the copied tree point to the copies.</summary>
@@ -98,7 +84,6 @@ namespace UnityEngine
 			var go = new GameObject(src.name, src.transform is RectTransform, false);
 			go.selfActive = src.selfActive;
 			go.layer = src.layer;
-			go.tag = src.tag;
 			map[src] = go;
 			var t = go.transform;
 			t.CopyLocal(src.transform);

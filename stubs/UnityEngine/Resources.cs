@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-		public static Object Load(string path, Type type)
+		private static Object Load(string path, Type type)
 		{
 			var dir = ResolveDir(Path.GetDirectoryName(path));
 			if (dir == null) return null;
@@ -90,8 +90,6 @@ namespace UnityEngine
 	{
 		private readonly byte[] data;
 
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
-
 		internal TextAsset(byte[] data) { this.data = data; }
 
 		public byte[] bytes { get { return data; } }
@@ -109,13 +107,10 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int frequency { get; internal set; }
-		public int channels { get; internal set; }
-		public int samples { get { return (int)(length * frequency); } }
 
 		internal static AudioClip FromBytes(byte[] data, AudioType type)
 		{
-			var clip = new AudioClip { frequency = 44100, channels = 1 };
+			var clip = new AudioClip();
 			clip.name = "";
 			if (type == AudioType.WAV) clip.ReadWav(data);
 			else clip.ReadMp3(data);
@@ -129,12 +124,7 @@ namespace UnityEngine
 			{
 				string id = Encoding.ASCII.GetString(d, i, 4);
 				int size = BitConverter.ToInt32(d, i + 4);
-				if (id == "fmt ")
-				{
-					channels = BitConverter.ToInt16(d, i + 10);
-					frequency = BitConverter.ToInt32(d, i + 12);
-					byteRate = BitConverter.ToInt32(d, i + 16);
-				}
+				if (id == "fmt ") byteRate = BitConverter.ToInt32(d, i + 16);
 				else if (id == "data" && byteRate > 0)
 				{
 					length = Math.Min(size, d.Length - i - 8) / (float)byteRate;
@@ -175,8 +165,6 @@ namespace UnityEngine
 				int frameSamples = layer == 3 ? 384 : layer == 2 || version == 3 ? 1152 : 576;
 				int size = layer == 3 ? (12 * bitrate / rate + pad) * 4 : frameSamples / 8 * bitrate / rate + pad;
 				seconds += frameSamples / (double)rate;
-				frequency = rate;
-				channels = (d[i + 3] >> 6) == 3 ? 1 : 2;
 				i += Math.Max(size, 1);
 			}
 			length = (float)seconds;

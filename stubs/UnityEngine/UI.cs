@@ -6,16 +6,12 @@ namespace UnityEngine
 	public class Canvas : Behaviour
 	{
 		public RenderMode renderMode;
-		public int sortingOrder;
 	}
 
-	/// <summary>Fades and locks a part of the UI; a non-interactable group makes the Selectables below it non-interactable.</summary>
+	/// <summary>Fades a part of the UI.</summary>
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 }
 
@@ -25,8 +21,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public bool raycastTarget = true;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -41,37 +35,17 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-
 		private float fill = 1f;
 		public Sprite sprite;
-		public Type type;
-		public bool preserveAspect;
 		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 
-	/// <summary>A control that can be made non-interactable, also through CanvasGroups above it.</summary>
+	/// <summary>A control that can be made non-interactable.</summary>
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
 
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-
-		public bool IsInteractable()
-		{
-			if (!interactable) return false;
-			for (var t = transform; t != null; t = t.parent)
-			{
-				var group = t.GetComponent<CanvasGroup>();
-				if (group != null && group.enabled)
-				{
-					if (!group.interactable) return false;
-					if (group.ignoreParentGroups) break;
-				}
-			}
-			return true;
-		}
+		public bool IsInteractable() { return interactable; }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -89,30 +63,13 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		public class ScrollRectEvent : Events.UnityEvent<Vector2> { }
-
-		private Vector2 position = Vector2.one;
-		public RectTransform content;
-		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-		/// <summary>0 to 1 on both axes; (0, 1) is the top left. Setting it raises onValueChanged.</summary>
-		public Vector2 normalizedPosition
-		{
-			get { return position; }
-			set
-			{
-				if (position == value) return;
-				position = value;
-				onValueChanged.Invoke(value);
-			}
-		}
-
-		public float verticalNormalizedPosition { get { return position.y; } set { normalizedPosition = new Vector2(position.x, value); } }
+		/// <summary>0 to 1 on both axes; (0, 1) is the top left.</summary>
+		public Vector2 normalizedPosition { get; set; } = Vector2.one;
 	}
 
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public enum ScaleMode { ScaleWithScreenSize = 1 }
 
 		public ScaleMode uiScaleMode;
 		public Vector2 referenceResolution = new Vector2(800f, 600f);

@@ -18,7 +18,7 @@ namespace UnityEngine
 		private byte[] data = new byte[0];
 		private string err;
 
-		public string url { get; private set; }
+		private readonly string url;
 
 		public WWW(string url)
 		{
@@ -52,7 +52,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return done; } }
 		public override bool keepWaiting { get { return !done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? err : null; } }
 		public byte[] bytes { get { return done ? data : new byte[0]; } }
 		public int size { get { return bytes.Length; } }
