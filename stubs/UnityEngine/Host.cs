@@ -383,7 +383,7 @@ namespace UnityEngine
 
 		private static bool Pointer<T>(string name, Action<T, PointerEventData> call)
 		{
-			var go = FindObject(name) ?? objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.GetComponent<Text>() != null && g.GetComponent<Text>().text == name);
+			var go = FindObject(name) ?? objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.GetComponent<Text>() is Text label && label.text == name);
 			if (go == null)
 			{
 				Console.WriteLine("Host: no active object " + name);

@@ -40,17 +40,15 @@ namespace UnityEngine
 		/// <summary>Scenes are never unloaded here, so nothing to do.</summary>
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null, false); }
-
-		private static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+		public static T Instantiate<T>(T original) where T : Object
 		{
-			if (original is GameObject go) return Cloner.Clone(go, parent, worldPositionStays);
+			if (original is GameObject go) return (T)(Object)Cloner.Clone(go);
 			if (original is Component c)
 			{
 				int index = c.gameObject.components.IndexOf(c);
-				return Cloner.Clone(c.gameObject, parent, worldPositionStays).components[index];
+				return (T)(Object)Cloner.Clone(c.gameObject).components[index];
 			}
-			var copy = (Object)original.MemberwiseClone();
+			var copy = (T)original.MemberwiseClone();
 			copy.name = original.name + "(Clone)";
 			return copy;
 		}
@@ -65,7 +63,7 @@ namespace UnityEngine
 	/// <summary>Deep copy of a hierarchy, as Instantiate does: references inside the copied tree point to the copies.</summary>
 	internal static class Cloner
 	{
-		internal static GameObject Clone(GameObject original, Transform parent, bool worldPositionStays)
+		internal static GameObject Clone(GameObject original)
 		{
 			var map = new Dictionary<Object, Object>();
 			var copy = CopyTree(original, null, map);
@@ -74,7 +72,6 @@ namespace UnityEngine
 			{
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			}
-			if (parent != null) copy.transform.SetParentRaw(parent);
 			Host.Wake(copy);
 			return copy;
 		}
