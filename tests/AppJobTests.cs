@@ -140,7 +140,15 @@ namespace AppTests
 		{
 			using (var game = new Game())
 			{
+				// Entering and leaving the area before the instruction track has loaded leaves it silent.
+				var compass = Main.GetSystem<CompassDisplaySystem>();
+				var here = Main.GetSystem<LocationInputProvider>().CurrentLocation;
+				compass.SetTarget(here, 0.015);
+				compass.SetTarget(here.Translate(1000, 0), 0.015);
+				compass.SetTarget(here, 0.015);
+				compass.SetTarget(here.Translate(1000, 0), 0.015);
 				game.ToQuestList(52.521, 13.410);
+				Assert.DoesNotContain("Audio: play (loop) instruction", game.Log);
 				Host.Tap("q_tower");
 				Host.Wait(1.5f);
 				// 308 m east of the area's edge, facing north: the needle turns a quarter left.
@@ -161,7 +169,7 @@ namespace AppTests
 				Host.Wait(1.5f);
 				Assert.Contains("#00FF00 [button]", Shown("BtnStart"));
 				Assert.Contains("#00FF00", Shown("ImgGlyph0"));
-				Assert.Contains("Audio: play (loop) instruction", game.Log);
+				Assert.Single(Regex.Matches(game.Log, "Audio: play \\(loop\\) instruction"));
 				Host.Tap("BtnStart");
 				Assert.Contains("compass -> audioPlayback", game.Log);
 				Assert.Contains("Audio: stop instruction", game.Log);
@@ -289,6 +297,9 @@ namespace AppTests
 				Host.Wait(2f);
 				Assert.Contains("> Shutting down", Shown("PnlEndGameDialogue"));
 				Assert.True(Host.QuitRequested);
+				// Where quitting is ignored (the editor), back still leaves the dialogue.
+				GameController.Self.UIController.GoBack();
+				Assert.Equal("", Shown("PnlEndGameDialogue"));
 			}
 		}
 
@@ -382,6 +393,7 @@ namespace AppTests
 		{
 			using (var game = new Game(editor: true))
 			{
+				Assert.DoesNotContain("Exception", game.Log);
 				var location = Main.GetSystem<LocationInputProvider>();
 				var compass = Main.GetSystem<CompassInputProvider>();
 				Host.Wait(2f);
@@ -408,7 +420,9 @@ namespace AppTests
 		public void Job16_TrackLoadsAreJoinedQueuedCachedAndUnloadedButTheInstructionTrack()
 		{
 			string dir;
-			using (var game = new Game())
+			var data = CopyOfSampleData();
+			File.WriteAllText(Path.Combine(data, "dp16", "tracks", "en", "tiny.mp3"), "Not found");
+			using (var game = new Game(serverData: data))
 			{
 				dir = game.DataPath;
 				Host.Wait(0.5f);
@@ -437,6 +451,15 @@ namespace AppTests
 				Host.Wait(0.5f);
 				Assert.True(downloaded);
 				Assert.True(File.Exists(Path.Combine(dir, "AudioTrack_epilogue_1.mp3")));
+
+				// A response too small to be a track is reported and neither saved nor completed.
+				System.Exception failure = null;
+				downloaded = false;
+				Main.GetSystem<AudioClipIOSystem>().DownloadAudioClipAsync(new AudioClipData("tiny"), () => downloaded = true, e => failure = e);
+				Host.Wait(0.5f);
+				Assert.Contains("File too small", failure.Message);
+				Assert.False(downloaded);
+				Assert.False(File.Exists(Path.Combine(dir, "AudioTrack_tiny.mp3")));
 			}
 			using (var game = new Game(dataPath: dir))
 			{
@@ -445,6 +468,16 @@ namespace AppTests
 				Host.Wait(0.5f);
 				Assert.NotNull(cached);
 				Assert.Contains("LoadFromCacheAsync: data=[AudioClipData: Id=tower_2", game.Log);
+			}
+			using (var game = new Game())
+			{
+				// A started quest's tracks are unloaded together.
+				game.ToQuestList();
+				Host.Tap("q_prologue");
+				Host.Wait(0.5f);
+				Main.GetSystem<AudioTrackManagementSystem>().UnloadAllAudioQuestTracks();
+				Assert.Contains("audioQuestClips.Count=3", game.Log);
+				Assert.Contains("UnloadAudioTrack: prologue_1", game.Log);
 			}
 		}
 

@@ -212,6 +212,9 @@ namespace EngineTests
 
 			var target = new GeoPoint(13.4, 52.5);
 			compass.SetTarget(target, 0.015);
+			// Locking before the first fix republishes no position, which leaves the target as it is.
+			location.EnableLockGPSPosition(true);
+			location.EnableLockGPSPosition(false);
 			location.SetGPSPosition(target.Translate(100, 180));
 			// The target lies due north: the needle turns by heading minus target bearing, the short way round.
 			Host.Heading(350);

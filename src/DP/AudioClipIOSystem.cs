@@ -183,11 +183,10 @@ namespace Braravex.DP
 		private void SaveAndLoadAudioClipFromRequest(WWW request, AudioClipData data,
 			Action<AudioClip> onComplete, Action<Exception> onException)
 		{
-			// Error checks only report; the save and decode below still run after onException
-			// returns.
-			HandleErrorChecks(request, onException);
+			// A failed check has been reported, so nothing is saved or decoded.
+			if (!HandleErrorChecks(request, onException)) return;
 			
-			SaveBytestreamToWav(data.Id, request.bytes);
+			if (doCache) SaveBytestreamToWav(data.Id, request.bytes);
 			// Decoded as MPEG; the file is saved as .mp3 despite the method name.
 			var audioClip = request.GetAudioClipCompressed(false, AudioType.MPEG);
 			onComplete(audioClip);
@@ -198,13 +197,16 @@ namespace Braravex.DP
 		private void SaveAudioClipFromRequest(WWW request, AudioClipData data,
 			System.Action onComplete, System.Action<Exception> onException)
 		{
-			HandleErrorChecks(request, onException);
+			if (!HandleErrorChecks(request, onException)) return;
 
 			SaveBytestreamToWav(data.Id, request.bytes);
 			onComplete();
 		}
 
-		private void HandleErrorChecks(WWW request, Action<Exception> onException)
+		/// <summary>
+		/// Whether the response passed; a failure is reported through onException, or thrown without one.
+		/// </summary>
+		private bool HandleErrorChecks(WWW request, Action<Exception> onException)
 		{
 			if (!String.IsNullOrEmpty(request.error))
 			{
@@ -217,6 +219,7 @@ namespace Braravex.DP
 				{
 					throw exception;
 				}
+				return false;
 			}
 			// Responses of 512 bytes or less are treated as invalid, such as error text.
 			if (request.size <= 512)
@@ -230,7 +233,9 @@ namespace Braravex.DP
 				{
 					throw exception;
 				}
+				return false;
 			}
+			return true;
 		}
 		
 		private void SaveBytestreamToWav(string id, byte[] data)

@@ -214,6 +214,7 @@ namespace Braravex.DP
 				var trackId = node.tracks.Random();
 				// Add throws if the same node shows up twice.
 				nodeIdMap.Add(node, trackId);
+				audioQuestClips.Add(trackId);
 				RequestAudioClip(trackId, audioQuestClipCollector.HandleResponse);
 			}
 		}

@@ -17,6 +17,7 @@ namespace Braravex.DP
 		private SoundClip soundClip;
 
 		private bool isActive;
+		private bool isPlaybackPending;
 		public string InstructionTrackId { get { return instructionTrackId; } }
 
 		public void SetSystemDependencies()
@@ -48,13 +49,15 @@ namespace Braravex.DP
 		}
 
 		/// <summary>
-		/// If the clip has not arrived yet, playback is deferred until it exists.
+		/// If the clip has not arrived yet, playback is deferred until it exists; a stop in the
+		/// meantime cancels it.
 		/// </summary>
 		private void StartPlayback()
 		{
 			Debug.Log("StartPlayback@CompassAudioLoopPlaybackSystem");
 			if (soundClip == null)
 			{
+				isPlaybackPending = true;
 				SlaveMB.Self.StartCoroutine(StartPlaybackWhenReady());
 				return;
 			}
@@ -66,6 +69,7 @@ namespace Braravex.DP
 
 		private void StopPlayback()
 		{
+			isPlaybackPending = false;
 			if (soundClip == null)
 			{
 				return;
@@ -108,7 +112,8 @@ namespace Braravex.DP
 		}
 
 		/// <summary>
-		/// Polls once per frame until the clip has loaded.
+		/// Polls once per frame until the clip has loaded; only the first wait still pending
+		/// plays it, and only while the system is active.
 		/// </summary>
 		private IEnumerator StartPlaybackWhenReady()
 		{
@@ -117,7 +122,11 @@ namespace Braravex.DP
 				yield return new WaitForEndOfFrame();
 			}
 
-			StartPlayback();
+			if (isPlaybackPending && isActive)
+			{
+				isPlaybackPending = false;
+				StartPlayback();
+			}
 		}
 	}
 }

@@ -134,6 +134,7 @@ namespace Braravex.DP
 
 		private void UpdateTargetDistance(GeoPoint location)
 		{
+			if (location == null) return;
 			if (target == null) return;
 
 			// Distance to the area edge: e.g. 0.050 km from the centre with radius 0.015 gives

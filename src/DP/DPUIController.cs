@@ -15,8 +15,9 @@ namespace Braravex.DP
 			// for some reason, we can't use the GameController.Self here
 			var cam = Camera.main;
 			
-			// The using block releases the JNI reference to Build.VERSION once SDK_INT has been
-			// read.
+			// JNI exists on Android only. The using block releases the JNI reference to
+			// Build.VERSION once SDK_INT has been read.
+			if (Application.platform == RuntimePlatform.Android)
 			using (var version = new AndroidJavaClass("android.os.Build$VERSION"))
 			{
 				int sdkVersion = version.GetStatic<int>("SDK_INT");

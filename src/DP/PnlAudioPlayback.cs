@@ -282,14 +282,15 @@ namespace Braravex.DP {
             Debug.Log("OnAudioTrackComplete!");
 
             // The node is registered as finished before its track is unloaded; RegisterEndPlayback
-            // may start the next node.
+            // may start the next node, so the finished one is kept here.
             ExecuteStop();
+            var finishedAudioNode = currentAudioNode;
 
             //register end playback in Quest pipeline, so we got to next node
 
-            Main.GetSystem<AudioPlaybackControlSystem>().RegisterEndPlayback(currentAudioNode);
+            Main.GetSystem<AudioPlaybackControlSystem>().RegisterEndPlayback(finishedAudioNode);
 
-            Main.GetSystem<AudioTrackManagementSystem>().UnloadAudioTrack(currentAudioNode);
+            Main.GetSystem<AudioTrackManagementSystem>().UnloadAudioTrack(finishedAudioNode);
         }
 
         private void HandleOnAudioCancelled(SoundClipInstance instance) {

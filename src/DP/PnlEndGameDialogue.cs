@@ -92,6 +92,7 @@ namespace Braravex.DP
 
 			//END
 			sm.Configure(State.END)
+				.Permit(Trigger.ON_RESET, State.INPUT)
 				.OnEntry(OnEnterStateEnd);
 			#endregion
 		}
@@ -112,9 +113,9 @@ namespace Braravex.DP
 		public override void Hide()
 		{
 			base.Hide();
-			// Returns to INPUT so the next Show starts the dialogue again; firing ON_RESET while
-			// in END would throw.
+			// Returns to INPUT so the next Show starts the dialogue again, with a fresh step timer.
 			sm.Fire(Trigger.ON_RESET);
+			timer = 0.0f;
 			consoleAnimator.Stop();
 		}
 
@@ -133,8 +134,6 @@ namespace Braravex.DP
 				// END takes about 4 seconds.
 				if (timer > ANIMATION_STEP_DURATION)
 				{
-					// timer resets only here, so cancelling mid-step via reset carries the
-					// leftover time into the next run.
 					timer = 0.0f;
 					sm.Fire(Trigger.ON_PROCEED);
 				}

@@ -107,12 +107,17 @@ namespace UnityEngine
 		public void Sleep() { velocity = Vector3.zero; }
 	}
 
-	/// <summary>Answers android.os.Build$VERSION.SDK_INT from the Host setting.</summary>
+	/// <summary>Answers android.os.Build$VERSION.SDK_INT from the Host setting; on Android only.</summary>
 	public class AndroidJavaClass : IDisposable
 	{
 		private readonly string className;
 
-		public AndroidJavaClass(string className) { this.className = className; }
+		public AndroidJavaClass(string className)
+		{
+			// As in Unity, there is no Java VM to reach outside Android.
+			if (Application.platform != RuntimePlatform.Android) throw new Exception("AndroidJavaClass stand-in: no JNI outside Android");
+			this.className = className;
+		}
 
 		public T GetStatic<T>(string fieldName)
 		{
