@@ -64,15 +64,22 @@ public class DataService
 		// APIs cannot read it, so WWW is used there.
 		if (androidPath.Contains("://"))
 		{
-			var androidDBPath = new WWW(androidPath);
-
-			// Yields each frame until the download finishes.
-			while (!androidDBPath.isDone)
+			using (var androidDBPath = new WWW(androidPath))
 			{
-				yield return null;
-			}
+				// Yields each frame until the download finishes.
+				while (!androidDBPath.isDone)
+				{
+					yield return null;
+				}
 
-			bytes = androidDBPath.bytes;
+				// A failed fetch throws like a missing file below, so no empty copy is saved.
+				if (!string.IsNullOrEmpty(androidDBPath.error))
+				{
+					throw new FileNotFoundException(androidDBPath.error, androidPath);
+				}
+
+				bytes = androidDBPath.bytes;
+			}
 		}
 		else
 		{

@@ -56,6 +56,15 @@ namespace Braravex
 		}
 
 		/// <summary>
+		/// Stopping reports the animation stopped, which ends its looping sound; OnEnable starts it
+		/// again.
+		/// </summary>
+		private void OnDisable()
+		{
+			uiTextAnimator.Stop();
+		}
+
+		/// <summary>
 		/// The animator is not a component, so it advances only through this per-frame call.
 		/// </summary>
 		private void Update()

@@ -116,9 +116,9 @@ namespace Braravex
             // panel is shown after setup.
             stateMachine.Configure(INITIALIZING).Permit(launchGame, stateA);
             stateMachine.Configure(stateA).Permit(gotoB, stateB).Permit(gotoC, stateC);
-            // B permits no GO_BACK or gotoA, so those go through OnUnhandledTrigger. GO_BACK from
-            // B is resolved from history, while gotoA only logs a warning.
-            stateMachine.Configure(stateB).Permit(gotoC, stateC);
+            // B permits no GO_BACK, so it goes through OnUnhandledTrigger and is resolved from
+            // history.
+            stateMachine.Configure(stateB).Permit(gotoA, stateA).Permit(gotoC, stateC);
             // From C, GO_BACK goes straight to A. SwitchState then pops history until it pops an A
             // entry, or until history is empty.
             stateMachine.Configure(stateC).Permit(gotoA, stateA).Permit(gotoB, stateB).Permit(GO_BACK, stateA);

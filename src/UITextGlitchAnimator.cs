@@ -69,6 +69,7 @@ namespace Braravex {
 		private Random rnd;
 		private float checkCounter;
 		private HashSet<Text> lockedTexts;
+		private readonly List<Glitch> activeGlitches = new List<Glitch>();
 
 		private void Start() {
 			this.rnd = new Random();
@@ -110,6 +111,7 @@ namespace Braravex {
 			// Random duration within the min/max range, e.g. 0.01 + 0.5 * 0.19 = 0.105 seconds.
 			float delay = minGlitchDuration + ((float)rnd.NextDouble() * (maxGlitchDuration - minGlitchDuration));
 			StartCoroutine(EndGlitch(glitch, delay));
+			activeGlitches.Add(glitch);
 			
 			// Locked until EndGlitch restores it, so a second glitch cannot capture the glitched
 			// text as its original.
@@ -122,6 +124,18 @@ namespace Braravex {
 			glitch.Restore();
 			
 			lockedTexts.Remove(glitch.TargetText);
+			activeGlitches.Remove(glitch);
+		}
+
+		/// <summary>
+		/// Deactivation stops the EndGlitch coroutines, so the glitches still showing are restored here.
+		/// </summary>
+		private void OnDisable() {
+			foreach (var glitch in activeGlitches) {
+				glitch.Restore();
+				lockedTexts.Remove(glitch.TargetText);
+			}
+			activeGlitches.Clear();
 		}
 
 		private Text[] GetTextFields() {

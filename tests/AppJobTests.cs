@@ -324,6 +324,15 @@ namespace AppTests
 				// A glitch flashes a logo image for a frame or two, about every 7 s at random.
 				var logos = Host.FindObject("PnlTitleGlitch").GetComponentsInChildren<Image>(true);
 				Assert.True(Until(() => logos.Any(l => l.enabled), 100f));
+
+				// Typing text switched off mid-animation stops its looping sound.
+				var typing = new GameObject("Typing");
+				typing.AddComponent<Text>().text = "Typing away";
+				typing.AddComponent<Braravex.PolderUITextAnimatorMB>();
+				Host.Wait(0.1f);
+				int stops = Regex.Matches(game.Log, "Audio: stop TextDisplayLoop").Count;
+				typing.SetActive(false);
+				Assert.Equal(stops + 1, Regex.Matches(game.Log, "Audio: stop TextDisplayLoop").Count);
 			}
 		}
 
@@ -361,6 +370,14 @@ namespace AppTests
 		[Fact]
 		public void Job15_DeviceGpsStartsOncePermittedLocatesLocksAndCompassAveragesAngles()
 		{
+			using (var game = new Game())
+			{
+				// Switched off while still starting, the service stays off.
+				var gps = Main.GetSystem<LocationInputProvider>();
+				gps.SetGPSActive(false);
+				Host.Wait(2f);
+				Assert.False(gps.IsRunning);
+			}
 			using (var game = new Game(locationAllowed: false))
 			{
 				var gps = Main.GetSystem<LocationInputProvider>();

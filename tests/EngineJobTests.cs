@@ -218,6 +218,14 @@ namespace EngineTests
 			Assert.Equal("", typed.GetComponent<Text>().text);
 			Host.Wait(0.5f);
 			Assert.Equal("Hi there.", typed.GetComponent<Text>().text);
+			// Text set without animation replaces what is still being typed.
+			var retyped = new UITextAnimator(typed.GetComponent<Text>(), 0.02f, 0.2f, 100, null, null);
+			retyped.SetText("Hello");
+			Host.Frame();
+			retyped.Update();
+			retyped.SetText("Bye", false);
+			for (int i = 0; i < 10; i++) retyped.Update();
+			Assert.Equal("Bye", typed.GetComponent<Text>().text);
 
 			var logger = new DataLoggerWidget(root);
 			logger.Register("Speed", () => 42);
@@ -255,6 +263,22 @@ namespace EngineTests
 				walk.Update();
 			}
 			Assert.Equal(10f, walker.position.x);
+			// In local space the walk starts where the child stands under its moved parent.
+			var child = new GameObject("Child").transform;
+			child.SetParent(walker);
+			child.localPosition = new Vector3(1, 0, 0);
+			walk.Play(child, new Vector3(1, 5, 0), 0f, 0.5f, null, true);
+			Assert.Equal(new Vector3(1, 0, 0), child.localPosition);
+			for (int i = 0; i < 40; i++)
+			{
+				Host.Frame();
+				walk.Update();
+				Assert.Equal(1f, child.localPosition.x);
+			}
+			Assert.Equal(new Vector3(1, 5, 0), child.localPosition);
+			// A wiggle with its defaults rests at its origin.
+			new RectTransformWiggleAnimator(child);
+			Assert.Equal(0f, child.eulerAngles.z);
 
 			int taps = 0;
 			var listener = new GameObject("Listener").AddComponent<UIEventListener>();
@@ -274,6 +298,16 @@ namespace EngineTests
 			}
 			Assert.True(seen);
 			Host.Wait(0.3f);
+			Assert.Equal("Glitch me", glitched.GetComponent<Text>().text);
+			// Switched off while a glitch shows, the text is restored at once.
+			seen = false;
+			for (int i = 0; i < 600 && !seen; i++)
+			{
+				Host.Frame();
+				seen = glitched.GetComponent<Text>().text != "Glitch me";
+			}
+			Assert.True(seen);
+			glitched.SetActive(false);
 			Assert.Equal("Glitch me", glitched.GetComponent<Text>().text);
 
 			var glow = new GameObject("Glow").AddComponent<SpriteRenderer>().gameObject.AddComponent<GlowAnimator>();
@@ -399,7 +433,7 @@ namespace EngineTests
 		public void Job25_DataServiceCopiesTheDatabaseFromStreamingAssets()
 		{
 			var data = Rig.Fresh();
-			var dir = Path.Combine(Application.streamingAssetsPath, "Databases");
+			var dir = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Databases");
 			Directory.CreateDirectory(dir);
 			var bundled = Path.Combine(dir, "rules-test.db");
 			using (var db = new SQLiteConnection(bundled))
@@ -415,6 +449,13 @@ namespace EngineTests
 				Assert.Equal("Ada", loaded.Connection.ExecuteScalar<string>("select Name from Person"));
 				loaded.Connection.Close();
 				Assert.True(File.Exists(Path.Combine(data, "Databases", "rules-test.db")));
+
+				// A database missing from the package is not saved as an empty one.
+				loaded = null;
+				new DataService("missing.db").Load(s => loaded = s);
+				Host.Wait(0.1f);
+				Assert.Null(loaded);
+				Assert.False(File.Exists(Path.Combine(data, "Databases", "missing.db")));
 			}
 			finally
 			{

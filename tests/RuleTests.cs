@@ -13,6 +13,7 @@ using Braravex.Engine.Testing;
 using Braravex.IO;
 using Braravex.IO.Testing;
 using Braravex.Unity.Engine.Localization;
+using Braravex.Unity.Engine.UI.ViewSystem.Examples;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,6 +54,24 @@ namespace EngineTests
 		private class BareQuestControl : AudioQuestControlSystem, IDependencySystem
 		{
 			void IDependencySystem.SetSystemDependencies() { }
+		}
+
+		/// <summary>A self-test whose result is null.</summary>
+		private class NullResultTest : Braravex.Testing.Test
+		{
+			public override TestResult Run()
+			{
+				Assert<string>(null, "expected", "name");
+				return GetResult();
+			}
+		}
+
+		[Fact]
+		public void SelfTest_NullResultIsRecordedAsAFailure()
+		{
+			var result = new NullResultTest().Run();
+			Assert.False(result.WasSuccessful);
+			Assert.Contains("[name] Result: , Expected: expected", result.Result);
 		}
 
 		[Fact]
@@ -153,11 +172,11 @@ namespace EngineTests
 			Assert.Equal(111.195, origin.GetDistanceKm(new GeoPoint(0, 1)), 3);
 			Assert.Equal(111.195, new GeoPoint(1, 0).GetDistanceKm(origin), 3);
 
-			// GetBearing is the bearing at the other point toward this one.
+			// GetBearing is the bearing from this point toward the other one.
 			var here = new GeoPoint(13.4, 52.5);
-			Assert.Equal(0, Turn(0, here.Translate(1000, 0).GetBearing(here)), 2);
-			Assert.Equal(0, Turn(90, here.Translate(1000, 90).GetBearing(here)), 2);
-			Assert.Equal(0, Turn(225, here.Translate(1000, 225).GetBearing(here)), 2);
+			Assert.Equal(0, Turn(0, here.GetBearing(here.Translate(1000, 0))), 2);
+			Assert.Equal(0, Turn(90, here.GetBearing(here.Translate(1000, 90))), 2);
+			Assert.Equal(0, Turn(225, here.GetBearing(here.Translate(1000, 225))), 2);
 			Assert.InRange(here.GetDistanceKm(here.Translate(1000, 90)), 0.995, 1.005);
 
 			// Equal on the position rounded to 6 decimals; time and accuracy do not count.
@@ -354,11 +373,18 @@ namespace EngineTests
 			Assert.Equal("StateA", text("TxtCurrentState"));
 			Assert.NotNull(Host.FindObject("PnlTestA"));
 
-			// B does not permit going to A: the trigger is only logged.
+			// B's button to A goes to A.
 			Host.Tap("PnlTestA/BtnToTestB");
 			var log = Rig.Log(() => Host.Tap("PnlTestB/BtnToTestA"));
-			Assert.Contains("OnUnhandledTrigger: State = StateB, Trigger = GotoA", log);
-			Assert.Equal("StateB", text("TxtCurrentState"));
+			Assert.DoesNotContain("OnUnhandledTrigger", log);
+			Assert.Equal("StateA", text("TxtCurrentState"));
+
+			// Once the history that a back route was made from is used up, back finds it empty again.
+			var example = new ExampleUIController();
+			example.ForcePushStack(example.CurrentState);
+			example.GoBack();
+			example.GoBack();
+			Assert.Equal("ExampleStateA", example.CurrentState.Name);
 		}
 
 		[Fact]

@@ -120,7 +120,7 @@ namespace Braravex.DP
 			if (location == null) return;
 			if (target == null) return;
 
-			var targetBearing = (float) target.GetBearing(location);
+			var targetBearing = (float) location.GetBearing(target);
 			pureTargetBearing = targetBearing;
 
 			var deltaBearing = CalculateDeltaToReferenceBearing(targetBearing, bearing);

@@ -65,11 +65,11 @@ namespace Braravex.Engine
         {
             get
             {
-                // Recreated if it has been destroyed, for example on a scene change, but existing
-                // tickers stay subscribed to the old object.
+                // Kept across scene loads, so existing tickers stay subscribed to a live object.
                 if (referenceMB == null)
                 {
                     referenceMB = new GameObject("AutoTickerReference").AddComponent<ObservableMonoBehaviour>();
+                    Object.DontDestroyOnLoad(referenceMB.gameObject);
                 }
                 return referenceMB;
             }

@@ -47,10 +47,10 @@ namespace Braravex.Testing
                     messageBuilder.Append("] ");
                 }
 				messageBuilder.Append("Result: ");
-				// Throws if value is null, because ToString is called on it.
-				messageBuilder.Append(value.ToString());
+				// Append takes null as empty text.
+				messageBuilder.Append(value);
 				messageBuilder.Append(", Expected: ");
-				messageBuilder.Append(expectedValue.ToString());
+				messageBuilder.Append(expectedValue);
 				messages.Add(messageBuilder.ToString());
 			}
         }

@@ -119,13 +119,19 @@ namespace Braravex.Testing
                 }
             }
 
+            // With NONE nothing at all is logged.
+            if (loggingLevel == LoggingLevel.NONE)
+            {
+                return;
+            }
+
             string finalResult = resultBuilder.ToString();
             Debug.Log(finalResult);
 
-            // Detail messages are logged regardless of the logging level, even with NONE.
+            // Detail messages follow the same level as the list above.
             foreach (var result in results)
             {
-                if (!string.IsNullOrEmpty(result.Result))
+                if (!string.IsNullOrEmpty(result.Result) && (loggingLevel == LoggingLevel.ALL || !result.WasSuccessful))
                 {
                     Debug.Log(result.Result);
                 }

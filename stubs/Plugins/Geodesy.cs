@@ -62,13 +62,13 @@ namespace Gavaghan.Geodesy
 	public class GeodeticCurve
 	{
 		/// <summary>
-		/// The direction at the end point back toward the start, 0 to 360 degrees from north.
+		/// The direction at the start toward the end point, 0 to 360 degrees from north.
 		/// </summary>
-		public Angle ReverseAzimuth { get; private set; }
+		public Angle Azimuth { get; private set; }
 
-		internal GeodeticCurve(Angle reverseAzimuth)
+		internal GeodeticCurve(Angle azimuth)
 		{
-			ReverseAzimuth = reverseAzimuth;
+			Azimuth = azimuth;
 		}
 	}
 
@@ -131,7 +131,7 @@ namespace Gavaghan.Geodesy
 		}
 
 		/// <summary>
-		/// The geodesic from start to end. For the same point the reverse azimuth is 0.
+		/// The geodesic from start to end. For the same point the azimuth is 0.
 		/// </summary>
 		public GeodeticCurve CalculateGeodeticCurve(Ellipsoid ellipsoid, GlobalCoordinates start, GlobalCoordinates end)
 		{
@@ -167,9 +167,9 @@ namespace Gavaghan.Geodesy
 				}
 			}
 
-			// The azimuth of travel at the end point, turned half round to face the start.
-			double alpha2 = Math.Atan2(cosU1 * Math.Sin(lambda), -sinU1 * cosU2 + cosU1 * sinU2 * Math.Cos(lambda));
-			double degrees = (Angle.FromRadians(alpha2).Degrees + 180.0) % 360.0;
+			// The azimuth of travel at the start, in 0 to 360 degrees.
+			double alpha1 = Math.Atan2(cosU2 * Math.Sin(lambda), cosU1 * sinU2 - sinU1 * cosU2 * Math.Cos(lambda));
+			double degrees = (Angle.FromRadians(alpha1).Degrees + 360.0) % 360.0;
 			return new GeodeticCurve(new Angle(degrees));
 		}
 	}

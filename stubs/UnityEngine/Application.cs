@@ -15,7 +15,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return Host.Editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.Android; } }
 		public static bool isMobilePlatform { get { return !Host.Editor; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(Host.DataPath); return Host.DataPath; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+		/// <summary>On Android the files sit inside the package, so device mode gives a file:// address.</summary>
+		public static string streamingAssetsPath { get { var path = Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); return Host.Editor ? path : "file://" + path; } }
 		public static SystemLanguage systemLanguage { get { return Host.Language; } }
 		public static int targetFrameRate = -1;
 

@@ -29,6 +29,7 @@ namespace Braravex.Engine.Input
         private GeoPoint currentLocation;
         private bool lockPosition;
         private bool isEnabledByUserFlag;
+        private bool isGPSActive;
         private LocationServiceStatus status;
         private bool isLocated;
 
@@ -159,11 +160,12 @@ namespace Braravex.Engine.Input
 
         /// <summary>
         /// Only starts or stops the device service. Status follows on the next once-per-second
-        /// poll.
+        /// poll, so a stop is always passed on.
         /// </summary>
         public virtual void SetGPSActive(bool active)
         {
-            if (IsRunning == active)
+            isGPSActive = active;
+            if (active && IsRunning)
             {
                 return;
             }
@@ -265,8 +267,8 @@ namespace Braravex.Engine.Input
 
         private void UpdateIsEnabledByUser()
         {
-            // Only the off-to-on change restarts the service. The on-to-off change is just
-            // recorded.
+            // Only the off-to-on change restarts the service, and only while it is meant to be
+            // active. The on-to-off change is just recorded.
             if (isEnabledByUserFlag)
             {
                 if (!UnityEngine.Input.location.isEnabledByUser)
@@ -282,7 +284,10 @@ namespace Braravex.Engine.Input
             }
             
             isEnabledByUserFlag = true;
-            UnityEngine.Input.location.Start(desiredAccuracyInMeters, updateDistanceInMeters);
+            if (isGPSActive)
+            {
+                UnityEngine.Input.location.Start(desiredAccuracyInMeters, updateDistanceInMeters);
+            }
         }
 
         private void UpdateStatus ()

@@ -156,9 +156,8 @@ namespace Braravex.Engine.Map
 			var geodeticCurve = geodeticCalculator.CalculateGeodeticCurve(Ellipsoid.WGS84,
                 new GlobalCoordinates(new Angle(Latitude), new Angle(Longitude)),
                 new GlobalCoordinates(new Angle(other.Latitude), new Angle(other.Longitude)));
-            // The reverse azimuth is the bearing at the other point, looking back toward this one,
-            // not the bearing at the start.
-            var bearing = geodeticCurve.ReverseAzimuth.Degrees;
+            // The azimuth is the bearing at this point, looking toward the other one.
+            var bearing = geodeticCurve.Azimuth.Degrees;
             return bearing;
         }
 

@@ -19,7 +19,7 @@ namespace Braravex.Unity.Engine.Animation
 		/// Applies the starting angle at once so the element sits at its phase position before
 		/// Play.
 		/// </summary>
-		public RectTransformWiggleAnimator (Transform rectTransform, float interval = 0, float amplitude = 0, float phase = 0, float origin = 0)
+		public RectTransformWiggleAnimator (Transform rectTransform, float interval = 1, float amplitude = 0, float phase = 0, float origin = 0)
 		{
             this.rectTransform = rectTransform;
             this.interval = interval;

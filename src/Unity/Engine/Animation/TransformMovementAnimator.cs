@@ -22,8 +22,8 @@ namespace Braravex.Unity.Engine.Animation
         public void Play(Transform transform, Vector3 targetPosition, 
                          float initialDelay, float animationDuration, Action onAnimationComplete, bool localSpace = false)
         {
-            // This overload starts from the current world position.
-            Play(transform, transform.position, targetPosition, initialDelay, animationDuration, onAnimationComplete, localSpace);
+            // This overload starts from the current position, local or world as localSpace says.
+            Play(transform, localSpace ? transform.localPosition : transform.position, targetPosition, initialDelay, animationDuration, onAnimationComplete, localSpace);
         }
 
         public void Play(Transform transform, Vector3 startPosition, Vector3 targetPosition, 
@@ -40,7 +40,11 @@ namespace Braravex.Unity.Engine.Animation
             // stays clamped at 0 until 10.5 and reaches 0.5 at 11.5.
             animationStartTime = LorriDex.Engine.CustomTime.Time + initialDelay;
             this.localSpace = localSpace;
-            transform.position = this.startPosition;
+            if (localSpace) {
+                transform.localPosition = this.startPosition;
+            } else {
+                transform.position = this.startPosition;
+            }
         }
 
 		public void Update ()

@@ -89,6 +89,10 @@ namespace Braravex.Unity.Engine.Animation
                 Enqueue(text.ToCharArray());
                 OnAnimationStarted();
             }  else {
+                // Pending characters of the old text are dropped, which ends its animation.
+                if (!BufferIsEmpty) {
+                    Stop();
+                }
                 displayString = text;
                 textContainer.text = displayString;
                 OnDisplayStringUpdated(displayString);

@@ -41,7 +41,8 @@ namespace Braravex.Unity.Engine.Animation.SpriteSheetAnimation
 		}
 		
 		public void Update () {
-			for (int i = 0; i < activeAnimations.Count; i++) {
+			// Backwards, so an effect that ends and leaves the list does not skip the next one.
+			for (int i = activeAnimations.Count - 1; i >= 0; i--) {
 				if (activeAnimations[i] != null){
 					activeAnimations[i].Update();
 				}

@@ -270,8 +270,8 @@ namespace Braravex.Unity.Engine.UI.ViewSystem
                 {
                     Debug.Log("On unhandled GoBack: CurrentState:" + state.Name + ", PreviousState from History:" + backState.Name);
                     // Configuring once per state is enough: later GO_BACKs from that state are
-                    // handled by the dynamic route and no longer arrive here.
-                    stateMachine.Configure(state).PermitDynamic(trigger, GetBackDestinationState);
+                    // handled by the dynamic route and arrive here again only with an empty history.
+                    stateMachine.Configure(state).PermitDynamicIf(trigger, GetBackDestinationState, () => stateHistory.Count > 0);
                     FireUITrigger(trigger);
                 }
                 else
